@@ -120,6 +120,7 @@ namespace WirecastCrashReporter
 			// Waiting keeps each registration step in sequence; if the elevation prompt is
 			// declined, Start throws and the caller's catch skips the remaining steps.
 			p.WaitForExit();
+			p.Dispose();
 		}
 	}
 }
