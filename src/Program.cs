@@ -74,7 +74,7 @@ namespace WirecastCrashReporter
 				// either mode.
 				if (!silent)
 				{
-					MessageBox.Show(WirecastCrashReporter.DynamicStrings.Virtual_Devices_Installed);
+					MessageBox.Show(DynamicStrings.Virtual_Devices_Installed);
 				}
             }
             catch(Exception)
